@@ -8,7 +8,7 @@ public class SimpleGetRequest
    {
       // substitute in your feed ID and API key
       string request = "http://api.pachube.com/v2/feeds/<insert your feed ID here>.csv";
-      using (HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(request))
+      HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(request);
       {
          webRequest.Method = "GET";
          webRequest.Headers.Add("X-PachubeApiKey", "<insert your API key here>");

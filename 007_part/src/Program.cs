@@ -13,7 +13,7 @@ public class SimplePutRequest
         byte[] bodyBytes = Encoding.UTF8.GetBytes(requestBody);
         
         string url = "http://api.pachube.com/v2/feeds/<insert your feed ID here>.csv";
-        using (HttpWebRequest request = (HttpWebRequest) WebRequest.Create(url))
+        HttpWebRequest request = (HttpWebRequest) WebRequest.Create(url);
         {
             request.Method = "PUT";
             request.ContentType = "text/csv";

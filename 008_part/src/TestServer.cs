@@ -39,7 +39,6 @@ class TestServer
 
     static void LogRequest(HttpListenerRequest request)
     {
-        Console.BufferWidth = 100;
         Console.WriteLine(request.HttpMethod + " " + request.RawUrl + " HTTP/" + request.ProtocolVersion);
 
         foreach (string header in request.Headers)

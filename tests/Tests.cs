@@ -1,0 +1,92 @@
+using System.Text;
+using Xunit;
+
+public class BoardTests
+{
+    [Fact]
+    public void TwoThreadsPrintsBothCounters()
+    {
+        using var program = new Mono("001_part", "TwoThreads");
+        program.WaitFor("     3\n");
+        program.WaitFor("\n2\n");
+    }
+
+    [Fact]
+    public void TwoThreadsAtTheRacesEndsWithTheRace()
+    {
+        using var program = new Mono("002_part", "TwoThreadsAtTheRaces");
+        Assert.True(program.Exits(60));
+        Assert.Contains("System.Exception: Exception of type 'System.Exception' was thrown.", program.Output);
+    }
+
+    [Fact]
+    public void TwoThreadsInTheLocksKeepsRunning()
+    {
+        using var program = new Mono("005_part", "TwoThreadsInTheLocks");
+        Assert.False(program.Exits(3), program.Output);
+    }
+
+    [Fact]
+    public void VoltageReaderPrintsTheScaledReading()
+    {
+        using var program = new Mono("003_part", "VoltageReader");
+        program.WaitFor("0  0.00");
+        program.Send("60=1023");
+        program.WaitFor("1023  3.30");
+    }
+
+    [Fact]
+    public void LightSwitchFollowsTheButton()
+    {
+        using var program = new Mono("004_part", "LightSwitch");
+        program.WaitFor("pin 55: False");
+        program.Send("29=1");
+        program.WaitFor("pin 55: True");
+        program.Send("29=0");
+        program.WaitFor("pin 55: True\npin 55: False");
+    }
+}
+
+// One class, so that the tests sharing a port run one after another.
+public class NetworkTests
+{
+    const string Feed = "http://localhost:8081/v2/feeds/<insert your feed ID here>.csv";
+    static readonly HttpClient http = new();
+
+    [Fact]
+    public async Task SimplePutRequestStoresTheNumber()
+    {
+        using var pachube = new Mono("stubs/Pachube", "Pachube");
+        pachube.WaitForPort(8081);
+        using var client = new Mono("007_part", "SimplePutRequest", "http://localhost:8081");
+        client.WaitFor("Status code: OK");
+        Assert.Equal("number,42\n", await http.GetStringAsync(Feed));
+    }
+
+    [Fact]
+    public async Task SimpleGetRequestPrintsTheFeed()
+    {
+        using var pachube = new Mono("stubs/Pachube", "Pachube");
+        pachube.WaitForPort(8081);
+        (await http.PutAsync(Feed, new StringContent("temperature,21\nhumidity,40"))).EnsureSuccessStatusCode();
+        using var client = new Mono("006_part", "SimpleGetRequest", "http://localhost:8081");
+        client.WaitFor("temperature,21\nhumidity,40\n");
+        Assert.StartsWith("HTTP/1.1 OK", client.Output);
+    }
+
+    [Fact]
+    public void TestServerPrintsTheRequest()
+    {
+        using var server = new Mono("008_part", "TestServer");
+        server.WaitForPort(8080);
+        var request = new HttpRequestMessage(HttpMethod.Post, "http://localhost:8080/log?x=1")
+        {
+            Content = new StringContent("hello board", Encoding.UTF8),
+        };
+        request.Headers.Add("X-Test", "yes");
+        Assert.Equal(200, (int)http.Send(request).StatusCode);
+        server.WaitFor("POST /log?x=1 HTTP/1.1\n");
+        server.WaitFor("X-Test: yes\n");
+        server.WaitFor("\nhello board\n");
+    }
+}
