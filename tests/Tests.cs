@@ -1,3 +1,4 @@
+using System.Net;
 using System.Text;
 using Xunit;
 
@@ -72,6 +73,20 @@ public class NetworkTests
         using var client = new Mono("006_part", "SimpleGetRequest", "http://localhost:8081");
         client.WaitFor("temperature,21\nhumidity,40\n");
         Assert.StartsWith("HTTP/1.1 OK", client.Output);
+    }
+
+    [Fact]
+    public void SimpleGetRequestReadsNothingFromAChunkedReply()
+    {
+        using var server = new HttpListener { Prefixes = { "http://+:8082/" } };
+        server.Start();
+        using var client = new Mono("006_part", "SimpleGetRequest", "http://localhost:8082");
+        var context = server.GetContext();
+        context.Response.SendChunked = true;
+        context.Response.Close(Encoding.UTF8.GetBytes("temperature,21"), false);
+        Assert.True(client.Exits(20));
+        Assert.Contains("Transfer-Encoding: chunked", client.Output);
+        Assert.DoesNotContain("Exception", client.Output);
     }
 
     [Fact]

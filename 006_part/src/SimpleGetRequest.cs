@@ -27,7 +27,7 @@ public class SimpleGetRequest
 
       // The buffer is sized from ContentLength, so the body is read fully only when the server
       // sends that header; a chunked or unsized reply leaves nothing to read.
-      byte[] body = new byte[response.ContentLength];
+      byte[] body = new byte[response.ContentLength < 0 ? 0 : response.ContentLength];
       Stream bodyStream = response.GetResponseStream();
       int bytesLeftToRead = body.Length;
       while (bytesLeftToRead > 0)

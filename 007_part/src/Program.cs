@@ -22,8 +22,10 @@ public class SimplePutRequest
             request.ContentLength = (Int64) bodyBytes.Length;
             request.Headers.Add("X-PachubeApiKey", "<insert your API key here>");
             
-            Stream bodyStream = request.GetRequestStream();
-            bodyStream.Write(bodyBytes, 0, bodyBytes.Length);
+            using (Stream bodyStream = request.GetRequestStream())
+            {
+                bodyStream.Write(bodyBytes, 0, bodyBytes.Length);
+            }
             
             // The status is only available once the whole body has been written.
             using (HttpWebResponse response = (HttpWebResponse) request.GetResponse())

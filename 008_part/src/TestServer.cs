@@ -17,17 +17,20 @@ class TestServer
         // Handle requests
         while (true)
         {
+            HttpListenerContext context = null;
             try {
-                HttpListenerContext context = listener.GetContext();
+                context = listener.GetContext();
                 LogRequest(context.Request);
                 HandleRequest(context);
-                // Close sends the 200 response; if logging throws, this is skipped and the error
-                // is printed instead.
+                // Close sends the 200 response; if logging throws, the error is printed and the
+                // response is closed there instead.
                 context.Response.Close();
             }
             catch (Exception e)
             {
                 Console.WriteLine(e.ToString());
+                if (context != null)
+                    context.Response.Close();
             }
         }
     }
