@@ -10,9 +10,9 @@ sealed class Mono : IDisposable
     readonly Process process;
     readonly StringBuilder output = new();
 
-    public Mono(string part, string name, string? proxy = null)
+    public Mono(string folder, string? proxy = null)
     {
-        var info = new ProcessStartInfo("mono", Path.Combine(Root, part, "bin/Debug/net48", name + ".exe"))
+        var info = new ProcessStartInfo("mono", Path.Combine(Root, folder, "bin/Debug/net48", Path.GetFileName(folder) + ".exe"))
         {
             RedirectStandardInput = true,
             RedirectStandardOutput = true,

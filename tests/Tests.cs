@@ -7,7 +7,7 @@ public class BoardTests
     [Fact]
     public void TwoThreadsPrintsBothCounters()
     {
-        using var program = new Mono("001_part", "TwoThreads");
+        using var program = new Mono("TwoThreads");
         program.WaitFor("     3\n");
         program.WaitFor("\n2\n");
     }
@@ -15,7 +15,7 @@ public class BoardTests
     [Fact]
     public void TwoThreadsAtTheRacesEndsWithTheRace()
     {
-        using var program = new Mono("002_part", "TwoThreadsAtTheRaces");
+        using var program = new Mono("TwoThreadsAtTheRaces");
         Assert.True(program.Exits(60));
         Assert.Contains("System.Exception: Exception of type 'System.Exception' was thrown.", program.Output);
     }
@@ -23,14 +23,14 @@ public class BoardTests
     [Fact]
     public void TwoThreadsInTheLocksKeepsRunning()
     {
-        using var program = new Mono("005_part", "TwoThreadsInTheLocks");
+        using var program = new Mono("TwoThreadsInTheLocks");
         Assert.False(program.Exits(3), program.Output);
     }
 
     [Fact]
     public void VoltageReaderPrintsTheScaledReading()
     {
-        using var program = new Mono("003_part", "VoltageReader");
+        using var program = new Mono("VoltageReader");
         program.WaitFor("0  0.00");
         program.Send("60=1023");
         program.WaitFor("1023  3.30");
@@ -39,7 +39,7 @@ public class BoardTests
     [Fact]
     public void LightSwitchFollowsTheButton()
     {
-        using var program = new Mono("004_part", "LightSwitch");
+        using var program = new Mono("LightSwitch");
         program.WaitFor("pin 55: False");
         program.Send("29=1");
         program.WaitFor("pin 55: True");
@@ -57,9 +57,9 @@ public class NetworkTests
     [Fact]
     public async Task SimplePutRequestStoresTheNumber()
     {
-        using var pachube = new Mono("stubs/Pachube", "Pachube");
+        using var pachube = new Mono("stubs/Pachube");
         pachube.WaitForPort(8081);
-        using var client = new Mono("007_part", "SimplePutRequest", "http://localhost:8081");
+        using var client = new Mono("SimplePutRequest", "http://localhost:8081");
         client.WaitFor("Status code: OK");
         Assert.Equal("number,42\n", await http.GetStringAsync(Feed));
     }
@@ -67,10 +67,10 @@ public class NetworkTests
     [Fact]
     public async Task SimpleGetRequestPrintsTheFeed()
     {
-        using var pachube = new Mono("stubs/Pachube", "Pachube");
+        using var pachube = new Mono("stubs/Pachube");
         pachube.WaitForPort(8081);
         (await http.PutAsync(Feed, new StringContent("temperature,21\nhumidity,40"))).EnsureSuccessStatusCode();
-        using var client = new Mono("006_part", "SimpleGetRequest", "http://localhost:8081");
+        using var client = new Mono("SimpleGetRequest", "http://localhost:8081");
         client.WaitFor("temperature,21\nhumidity,40\n");
         Assert.StartsWith("HTTP/1.1 OK", client.Output);
     }
@@ -80,7 +80,7 @@ public class NetworkTests
     {
         using var server = new HttpListener { Prefixes = { "http://+:8082/" } };
         server.Start();
-        using var client = new Mono("006_part", "SimpleGetRequest", "http://localhost:8082");
+        using var client = new Mono("SimpleGetRequest", "http://localhost:8082");
         var context = server.GetContext();
         context.Response.SendChunked = true;
         context.Response.Close(Encoding.UTF8.GetBytes("temperature,21"), false);
@@ -92,7 +92,7 @@ public class NetworkTests
     [Fact]
     public void TestServerPrintsTheRequest()
     {
-        using var server = new Mono("008_part", "TestServer");
+        using var server = new Mono("TestServer");
         server.WaitForPort(8080);
         var request = new HttpRequestMessage(HttpMethod.Post, "http://localhost:8080/log?x=1")
         {
