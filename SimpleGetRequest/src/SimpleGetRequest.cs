@@ -7,8 +7,8 @@ public class SimpleGetRequest
    public static void Main()
    {
       // substitute in your feed ID and API key
-      string request = "http://api.pachube.com/v2/feeds/<insert your feed ID here>.csv";
-      HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(request);
+      string url = "http://api.pachube.com/v2/feeds/<insert your feed ID here>.csv";
+      HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(url);
       {
          webRequest.Method = "GET";
          webRequest.Headers.Add("X-PachubeApiKey", "<insert your API key here>");
