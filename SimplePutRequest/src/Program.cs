@@ -19,7 +19,7 @@ public class SimplePutRequest
             request.ContentType = "text/csv";
             // Length counts UTF-8 bytes, not characters, so it matches what is written below; it
             // and the headers must be set before GetRequestStream, after which they are fixed.
-            request.ContentLength = (Int64) bodyBytes.Length;
+            request.ContentLength = bodyBytes.Length;
             request.Headers.Add("X-PachubeApiKey", "<insert your API key here>");
             
             using (Stream bodyStream = request.GetRequestStream())

@@ -11,7 +11,7 @@ class TestServer
         var listener = new HttpListener();
         // The "+" wildcard binds every host name on port 8080, which typically needs administrator
         // rights or a URL reservation.
-        listener.Prefixes.Add(string.Format("http://+:8080/"));
+        listener.Prefixes.Add("http://+:8080/");
         listener.Start();
 
         // Handle requests
