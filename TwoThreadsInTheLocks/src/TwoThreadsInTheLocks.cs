@@ -22,7 +22,7 @@ public class TwoThreadsInTheLocks {
         while(true)
             lock(monitor) {
                 x = 0;
-                if (!(x == 0)) throw new Exception();
+                if (x != 0) throw new Exception();
             }
     }
 
@@ -30,7 +30,7 @@ public class TwoThreadsInTheLocks {
         while(true)
             lock(monitor) {
                 x = 1;
-                if (!(x == 1)) throw new Exception();
+                if (x != 1) throw new Exception();
             }
     }
 }
