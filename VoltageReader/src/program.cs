@@ -14,7 +14,7 @@ public class VoltageReader
      
         OutputPort configuredGroundPin = new OutputPort((Cpu.Pin)59, false);
         // Driven high so this pin supplies the meter.
-        OutputPort digitalInput3V3 = new OutputPort((Cpu.Pin)61, true);
+        OutputPort digitalOutput3V3 = new OutputPort((Cpu.Pin)61, true);
      
         while (true)
         {
