@@ -1,4 +1,3 @@
-using System;
 using Microsoft.SPOT;
 using System.Net;
 using System.IO;
